@@ -25,7 +25,7 @@ namespace Houston.Reader
                 // The library must be named after its folder: "plugins\Foo" gives
                 // "plugins\Foo\Foo.dll". A folder without it makes LoadFile throw and ends the
                 // whole scan.
-                string dllPath = path + path.Substring(path.LastIndexOf("\\")) + ".dll";
+                string dllPath = path + path.Substring(path.LastIndexOf(Path.DirectorySeparatorChar)) + ".dll";
                 Assembly plugInAssembly = Assembly.LoadFile(dllPath);
                 foreach (Type type in plugInAssembly.GetTypes())
                 {
