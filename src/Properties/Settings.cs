@@ -24,16 +24,16 @@ namespace Houston.Properties
                 if (m_Value == null)
                 {
                     Monitor.Enter(m_SyncObject);
-                    if (m_Value == null)
+                    try
                     {
-                        try
+                        if (m_Value == null)
                         {
                             m_Value = new Settings();
                         }
-                        finally
-                        {
-                            Monitor.Exit(m_SyncObject);
-                        }
+                    }
+                    finally
+                    {
+                        Monitor.Exit(m_SyncObject);
                     }
                 }
                 return m_Value;

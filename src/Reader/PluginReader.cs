@@ -20,12 +20,16 @@ namespace Houston.Reader
         public List<PluginInfo> readPlugins()
         {
             List<PluginInfo> pluginList = new List<PluginInfo>();
+            // Without a plugins folder in the working folder there are no add-ons.
+            if (!Directory.Exists(this.dir))
+                return pluginList;
             foreach (string path in Directory.GetDirectories(this.dir, "*"))
             {
                 // The library must be named after its folder: "plugins\Foo" gives
-                // "plugins\Foo\Foo.dll". A folder without it makes LoadFile throw and ends the
-                // whole scan.
+                // "plugins\Foo\Foo.dll". A folder without it is skipped.
                 string dllPath = path + path.Substring(path.LastIndexOf(Path.DirectorySeparatorChar)) + ".dll";
+                if (!File.Exists(dllPath))
+                    continue;
                 Assembly plugInAssembly = Assembly.LoadFile(dllPath);
                 foreach (Type type in plugInAssembly.GetTypes())
                 {

@@ -65,6 +65,11 @@ namespace Houston.Tests
                 Assert.IsType<ToolStripSeparator>(items[1]);
                 Assert.Equal("Close", items[2].Text);
             }
+            Directory.Delete(Path.Combine(this.workDirectory, "plugins"), true);
+            using (Form form = NewConfigForm())
+            {
+                Assert.Equal(2, Field<ContextMenuStrip>(form, "houstonContexMenu").Items.Count);
+            }
         }
 
         [Fact]
@@ -119,10 +124,12 @@ namespace Houston.Tests
         }
 
         [Fact]
-        public void ScanThrowsOnAFolderWithoutItsLibrary()
+        public void ScanSkipsAFolderWithoutItsLibrary()
         {
             Directory.CreateDirectory(Path.Combine(this.workDirectory, "plugins", "Empty"));
-            Assert.Throws<FileNotFoundException>(() => new PluginManager().RefreshPluginList());
+            PluginManager manager = new PluginManager();
+            manager.RefreshPluginList();
+            Assert.Equal("HelloWorld", Assert.Single(manager.PluginList).Name);
         }
     }
 }
