@@ -4,7 +4,6 @@ namespace Houston
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Drawing;
-    using System.Runtime.CompilerServices;
     using System.Windows.Forms;
     using Houston.Data;
 

@@ -1,7 +1,6 @@
 namespace Houston.Properties
 {
     using System.Configuration;
-    using System.Runtime.CompilerServices;
     using System.Threading;
 
     public class Settings : ApplicationSettingsBase
