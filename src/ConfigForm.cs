@@ -89,7 +89,7 @@ namespace Houston
             this.label1.AutoSize = true;
             this.label1.Location = new Point(13, 13);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0x4e, 13);
+            this.label1.Size = new Size(78, 13);
             this.label1.TabIndex = 0;
             this.label1.Text = "All works fine...";
             this.houstonNotifyIcon.ContextMenuStrip = this.houstonContexMenu;
@@ -100,14 +100,14 @@ namespace Houston
             this.houstonContexMenu.AllowDrop = true;
             this.houstonContexMenu.Items.AddRange(new ToolStripItem[] { this.closeMenuItem });
             this.houstonContexMenu.Name = "houstonContexMenu";
-            this.houstonContexMenu.Size = new Size(0x70, 0x1a);
+            this.houstonContexMenu.Size = new Size(112, 26);
             this.houstonContexMenu.ItemClicked += new ToolStripItemClickedEventHandler(this.houstonContexMenu_ItemClicked);
             this.closeMenuItem.Name = "closeMenuItem";
-            this.closeMenuItem.Size = new Size(0x6f, 0x16);
+            this.closeMenuItem.Size = new Size(111, 22);
             this.closeMenuItem.Text = "Close";
             this.closeMenuItem.Click += new EventHandler(this.closeMenuItem_Click);
             base.AutoScaleBaseSize = new Size(5, 13);
-            base.ClientSize = new Size(0x11a, 0x27);
+            base.ClientSize = new Size(282, 39);
             base.Controls.Add(this.label1);
             base.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             base.Icon = (Icon) manager.GetObject("$this.Icon");
