@@ -50,11 +50,11 @@ namespace Houston
             }
             // Keeps the last designer item (Close). The rebuilt menu is add-ons, a separator, then
             // Close.
-            ToolStripItem item2 = this.houstonContexMenu.Items[this.houstonContexMenu.Items.Count - 1];
+            ToolStripItem closeItem = this.houstonContexMenu.Items[this.houstonContexMenu.Items.Count - 1];
             this.houstonContexMenu.Items.Clear();
             this.houstonContexMenu.Items.AddRange(list.ToArray());
             this.houstonContexMenu.Items.Add(new ToolStripSeparator());
-            this.houstonContexMenu.Items.Add(item2);
+            this.houstonContexMenu.Items.Add(closeItem);
         }
 
         private void houstonNotifyIcon_MouseDoubleClick(object sender, MouseEventArgs e)
